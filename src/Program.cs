@@ -377,6 +377,8 @@ namespace ComplexEncounterSystem
             npc.Name = "Allicent";
             // SaveManager ignores both arguments.
             SaveManager sm = new SaveManager("dummypath", "dummyname");
+            if (args.Length > 0)
+                sm.SetPath(args[0]);
 
             while (shouldKeepLooping)
             {

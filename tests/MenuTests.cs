@@ -162,6 +162,31 @@ namespace ComplexEncounterSystem.Tests
             Assert.Empty(npc.Tree.DialoguePool[2].branches);
             Assert.Contains("Quitting branch editor...", output);
         }
+
+        [Fact]
+        public void SaveWritesEachEntryToTheFolderGivenToMainAndLoadReadsItBack()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()) + Path.DirectorySeparatorChar;
+            Directory.CreateDirectory(folder);
+            try
+            {
+                Typed(() => Program.Main(new[] { folder }),
+                    "2", "yes", "Hello", "metSalvador", "yes", "yes", "Begone", "hasSlainMonster", "no", "no",
+                    "8", "2", "4", "6", "1", "7", "yes");
+
+                string[] saved = File.ReadAllLines(folder + "testSaveFile.txt");
+                Assert.Equal(new[] { "Hello", "metSalvador", "True", "1", "Begone", "hasSlainMonster", "False", "4" }, saved);
+
+                // Saving what was loaded under a custom name writes every field of every entry again.
+                Typed(() => Program.Main(new[] { folder }), "5", "yes", "testSaveFile.txt", "6", "2", "custom.txt", "7", "yes");
+
+                Assert.Equal(saved, File.ReadAllLines(folder + "custom.txt"));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
     }
 
     public class DialogueNodeTests
