@@ -73,7 +73,7 @@ namespace ComplexEncounterSystem
             bool idUnknown = true;
             int index = 0;
 
-            // The loop ends on any value that parses as an integer, so no range check is made.
+            // The loop ends on any value that parses as an integer; the range is checked after it.
             while (idUnknown)
             {
                 Console.WriteLine("What # entry would you like to edit? Enter a val 1 - " + GetPoolSize());
@@ -81,8 +81,7 @@ namespace ComplexEncounterSystem
 
                 if (Int32.TryParse(userInput, out int result))
                 {
-                    // For example, entering 3 gives position 2; entering 0 or a number above the
-                    // pool size throws on the indexing below.
+                    // For example, entering 3 gives position 2.
                     index = result - 1;
                     idUnknown = false;
                 }
@@ -90,6 +89,12 @@ namespace ComplexEncounterSystem
                 {
                     Console.WriteLine("Invalid input, try again.");
                 }
+            }
+
+            if (index < 0 || index >= GetPoolSize())
+            {
+                Console.WriteLine("Index number was not a valid numerical value, please try again.");
+                return;
             }
 
             Console.WriteLine("Please enter new priority level: [enter a val of 1 or greater]");

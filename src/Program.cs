@@ -66,6 +66,12 @@ namespace ComplexEncounterSystem
             // npc after the simulation ends.
             Npc copyNpc = npc;
 
+            if (!npc.Tree.DialoguePool.Any())
+            {
+                Console.WriteLine("No entries available.");
+                return;
+            }
+
             Console.WriteLine("Branch or Linear?");
             string input = Console.ReadLine();
 
@@ -74,7 +80,7 @@ namespace ComplexEncounterSystem
                 Console.WriteLine("Initiating branching narrative!");
                 while (isRunning)
                 {
-                    // Starts at pool entry 0; with an empty pool this indexing throws.
+                    // Starts at pool entry 0.
                     int numberOfBranches = npc.Tree.DialoguePool[iterator].branches.ToArray().Length;
 
                     Console.WriteLine(npc.Name + ": " +npc.Tree.DialoguePool[iterator].Dialogue);
@@ -113,16 +119,15 @@ namespace ComplexEncounterSystem
                         DialogueNode priorityNode = npc.Tree.DialoguePool[iterator].GetHighestPriorityNode();
                         if (priorityNode.Dialogue != null)
                         {
-                            // The matching node is found by condition name, not by reference. If
-                            // two entries share a name, the first one in the pool is chosen.
-                            if (npc.Tree.DialoguePool.FindIndex(a => a.Conditions[0].Name == priorityNode.Conditions[0].Name) == -1)
+                            // Branches hold references to pool entries, so the node is found by reference.
+                            if (npc.Tree.DialoguePool.IndexOf(priorityNode) == -1)
                             {
                                 Console.WriteLine("Error: could not find branch in tree.");
-                                Console.WriteLine("FindIndex result: " + npc.Tree.DialoguePool.FindIndex(a => a.Conditions[0].Name == priorityNode.Conditions[0].Name));
+                                Console.WriteLine("FindIndex result: " + npc.Tree.DialoguePool.IndexOf(priorityNode));
 
                             }
                             else
-                                iterator = npc.Tree.DialoguePool.FindIndex(a => a.Conditions[0].Name == priorityNode.Conditions[0].Name);
+                                iterator = npc.Tree.DialoguePool.IndexOf(priorityNode);
                         }
                         else
                         {
@@ -234,10 +239,14 @@ namespace ComplexEncounterSystem
                     {
                         Console.WriteLine("Invalid input, please try again.");
                     }
+                    else if (result < 1 || result > totalNumberOfNodes)
+                    {
+                        // Leaves the editor, since a pool of fewer than two entries has no valid answer.
+                        Console.WriteLine("Invalid input, please try again.");
+                        shouldLoop = false;
+                    }
                     else if (result - 1 != 0)
                     {
-                        // No range check is made here, so a number outside 1 to the pool size
-                        // throws.
                         npc.Tree.DialoguePool[0].branches.Add(npc.Tree.DialoguePool[result - 1]);
                         setDefaultNode = false;
                     }
@@ -375,8 +384,7 @@ namespace ComplexEncounterSystem
             bool shouldKeepLooping = true;
             Npc npc = new Npc();
             npc.Name = "Allicent";
-            // SaveManager ignores both arguments.
-            SaveManager sm = new SaveManager("dummypath", "dummyname");
+            SaveManager sm = new SaveManager(@"/Users/user/Documents/Programming/", @"testSaveFile.txt");
             if (args.Length > 0)
                 sm.SetPath(args[0]);
 

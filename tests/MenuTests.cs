@@ -100,6 +100,8 @@ namespace ComplexEncounterSystem.Tests
         [Fact]
         public void LinearPlayMovesOnOnlyWhenAnEntryIsCompleteAndStopsAtTheLast()
         {
+            Assert.Contains("No entries available.", Menu(new Npc(), "4", "linear"));
+
             Npc npc = NpcWith("no", "no");
 
             string output = Menu(npc, "4", "linear", "yes", "no", "maybe", "yes");
@@ -134,7 +136,7 @@ namespace ComplexEncounterSystem.Tests
         }
 
         [Fact]
-        public void UpdatePrioritySetsTheEntrysPriorityAndAsksAgainForANonNumericEntry()
+        public void UpdatePrioritySetsTheEntrysPriorityAsksAgainForANonNumericEntryAndRefusesOneOutsideThePool()
         {
             Npc npc = NpcWith("no", "no");
 
@@ -143,6 +145,7 @@ namespace ComplexEncounterSystem.Tests
             Assert.Contains("Invalid input, try again.", output);
             Assert.Contains("Value could not be converted to a numerical value.", output);
             Assert.Equal(1, npc.Tree.DialoguePool[1].priorityLevel);
+            Assert.Contains("Index number was not a valid numerical value", Menu(npc, "8", "3"));
 
             Menu(npc, "8", "2", "7");
 
@@ -153,6 +156,10 @@ namespace ComplexEncounterSystem.Tests
         public void DefineBranchesLinksEntryOneThenAnyHomeToAnyOtherEntry()
         {
             Npc npc = NpcWith("no", "no", "no");
+
+            // Linking entry 1 to an entry outside the pool leaves the editor.
+            Assert.Contains("Invalid input, please try again.", Menu(npc, "9", "4"));
+            Assert.Empty(npc.Tree.DialoguePool[0].branches);
 
             // A link of an entry to itself is skipped, and so is an index outside the pool.
             string output = Menu(npc, "9", "1", "3", "2", "2", "2", "2", "2", "4", "2", "2", "1", "3");
