@@ -12,11 +12,8 @@ namespace ComplexEncounterSystem
 
         public SaveManager(string filePath, string fileName)
         {
-
-            // The constructor arguments are ignored; the path and file name are always set to
-            // these fixed values.
-            path = @"/Users/user/Documents/Programming/";
-            name = @"testSaveFile.txt";
+            path = filePath;
+            name = fileName;
         }
 
         public void SetPath(string p)
@@ -41,6 +38,12 @@ namespace ComplexEncounterSystem
 
             // Plain concatenation, so path must end with a separator.
             string newpath = path + name;
+
+            if (!Directory.Exists(Path.GetDirectoryName(Path.GetFullPath(newpath))))
+            {
+                Console.WriteLine("Could not find the folder of " + newpath + ", nothing was saved.");
+                return;
+            }
 
             // File.CreateText replaces any existing file of that name.
             using (StreamWriter sw = File.CreateText(newpath))
@@ -95,7 +98,13 @@ namespace ComplexEncounterSystem
             Console.WriteLine("Enter filename: ");
             name = Console.ReadLine();
 
-            // Only the file name is asked for; it is joined onto the fixed path.
+            // Only the file name is asked for; it is joined onto the path.
+            if (!File.Exists(path + name))
+            {
+                Console.WriteLine("Could not find file " + path + name + ", please try again.");
+                return;
+            }
+
             using (StreamReader sr = File.OpenText(path + name))
             {
                 string lineBuffer = " "; //Saving each line to this string

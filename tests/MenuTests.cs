@@ -188,6 +188,12 @@ namespace ComplexEncounterSystem.Tests
                 Typed(() => Program.Main(new[] { folder }), "5", "yes", "testSaveFile.txt", "6", "2", "custom.txt", "7", "yes");
 
                 Assert.Equal(saved, File.ReadAllLines(folder + "custom.txt"));
+
+                // The manager saves where it was made to, and refuses a missing file or folder.
+                Typed(() => Program.ViewMenu(new Npc(), new SaveManager(folder, "chosen.txt")), "6", "1");
+                Assert.True(File.Exists(folder + "chosen.txt"));
+                Assert.Contains("Could not find file", Menu(new Npc(), "5", "yes", folder + "missing.txt"));
+                Assert.Contains("nothing was saved", Menu(new Npc(), "6", "2", folder + "missing/x.txt"));
             }
             finally
             {
