@@ -50,9 +50,6 @@ namespace ComplexEncounterSystem
             {
                 int i = 0;
 
-                DialogueNode toReturn = new DialogueNode();
-                Condition toReturn2 = new Condition();
-
                 while (i < npc.Tree.DialoguePool.ToArray().Length)
                 {
                     // Each entry takes four lines in a fixed order: dialogue, condition name, met
@@ -139,8 +136,7 @@ namespace ComplexEncounterSystem
                         {
                             // Throws FormatException if this line is not a boolean string such as
                             // "True".
-                            bool toUse = Convert.ToBoolean(lines[lineNumber]);
-                            newCondition.ConditionMet = toUse;
+                            newCondition.ConditionMet = Convert.ToBoolean(lines[lineNumber]);
                         }
                         if (i == 3)
                         {
