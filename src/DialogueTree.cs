@@ -100,7 +100,7 @@ namespace ComplexEncounterSystem
             Console.WriteLine("Please enter new priority level: [enter a val of 1 or greater]");
             string newPriority = Console.ReadLine();
 
-            if (Int32.TryParse(newPriority, out int result2) == false)
+            if (Int32.TryParse(newPriority, out int newPriorityLevel) == false)
             {
                 Console.WriteLine("Value could not be converted to a numerical value.");
             }
@@ -108,7 +108,7 @@ namespace ComplexEncounterSystem
             {
                 // Any integer is accepted, including zero or a negative number, which means that
                 // node can never be picked as the highest priority.
-                DialoguePool[index].UpdatePriorityLevel(result2);
+                DialoguePool[index].UpdatePriorityLevel(newPriorityLevel);
             }
         }
 

@@ -39,7 +39,7 @@ namespace ComplexEncounterSystem
             Console.WriteLine("Enter Dialogue here:");
             string userDialogue = Console.ReadLine();
 
-            bool bool_val = false;
+            bool conditionMet = false;
 
             Console.WriteLine("Enter condition name:");
             string name = Console.ReadLine();
@@ -49,9 +49,9 @@ namespace ComplexEncounterSystem
 
             // Only an exact, lowercase "yes" counts as met; any other answer is stored as false.
             if (boolString == "yes")
-                bool_val = true;
+                conditionMet = true;
             else
-                bool_val = false;
+                conditionMet = false;
 
 
 
@@ -60,7 +60,7 @@ namespace ComplexEncounterSystem
 
             Condition newCondition = new Condition();
             newCondition.Name = name;
-            newCondition.ConditionMet = bool_val;
+            newCondition.ConditionMet = conditionMet;
 
             // Each node gets exactly one condition, which is what the rest of the program expects.
             newEntry.Conditions.Add(newCondition);

@@ -272,19 +272,19 @@ namespace ComplexEncounterSystem
                         {
                             Console.WriteLine("Enter index of home node: ");
 
-                            if (!Int32.TryParse(Console.ReadLine(), out int result2))
+                            if (!Int32.TryParse(Console.ReadLine(), out int homeIndex))
                                 Console.WriteLine("Invalid input, try again.");
                             else
                             {
                                 Console.WriteLine("Enter index of connecting node: ");
-                                if (!Int32.TryParse(Console.ReadLine(), out int result3))
+                                if (!Int32.TryParse(Console.ReadLine(), out int connectingIndex))
                                     Console.WriteLine("Invalid input, try again.");
-                                else if (result2 < 1 || result2 > totalNumberOfNodes || result3 < 1 || result3 > totalNumberOfNodes)
+                                else if (homeIndex < 1 || homeIndex > totalNumberOfNodes || connectingIndex < 1 || connectingIndex > totalNumberOfNodes)
                                     Console.WriteLine("Invalid input, try again.");
-                                else if (result3 != result2)
+                                else if (connectingIndex != homeIndex)
                                 {
 
-                                    npc.Tree.DialoguePool[result2 - 1].branches.Add(npc.Tree.DialoguePool[result3 - 1]);
+                                    npc.Tree.DialoguePool[homeIndex - 1].branches.Add(npc.Tree.DialoguePool[connectingIndex - 1]);
                                 }
                             }
 

@@ -16,9 +16,9 @@ namespace ComplexEncounterSystem
             name = fileName;
         }
 
-        public void SetPath(string p)
+        public void SetPath(string filePath)
         {
-            path = p;
+            path = filePath;
         }
 
 
