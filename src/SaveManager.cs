@@ -116,7 +116,7 @@ namespace ComplexEncounterSystem
                 int lineNumber = 0;
                 int DialogueNodeIndex = 0;
 
-                // Each pass reads four lines. For example, 8 lines give two entries, but 5 lines
+                // Each pass reads four lines. For example, 8 lines give two entries, but 6 lines
                 // make the second pass read past the end of the list and throw.
                 while (lineNumber < lines.ToArray().Length - 1)
                 {
