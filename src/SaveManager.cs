@@ -96,13 +96,15 @@ namespace ComplexEncounterSystem
             name = Console.ReadLine();
 
             // Only the file name is asked for; it is joined onto the path.
-            if (!File.Exists(path + name))
+            string newpath = path + name;
+
+            if (!File.Exists(newpath))
             {
-                Console.WriteLine("Could not find file " + path + name + ", please try again.");
+                Console.WriteLine("Could not find file " + newpath + ", please try again.");
                 return;
             }
 
-            using (StreamReader sr = File.OpenText(path + name))
+            using (StreamReader sr = File.OpenText(newpath))
             {
                 string lineBuffer = " "; //Saving each line to this string
                 List<string> lines = new List<string>(); //Saving each line to this list
